@@ -1,0 +1,24 @@
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+
+namespace KBUpdateLauncher {
+    class Program {
+        /// <summary>
+        /// The updater is resolved from this assembly's folder, not the working directory.
+        /// </summary>
+        static string path = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
+        static string file1 = "KBUpdater.exe";
+        
+
+        static void Main(string[] args) {
+            Process[] processes = Process.GetProcessesByName("KeyBox");
+            if (processes.Length > 0) {
+                // Waits a fixed 5000 ms once and never re-checks, so a KeyBox process still
+                // running afterwards does not stop the updater launch.
+                Thread.Sleep(5000);
+            }
+            new Process { StartInfo = { FileName = Path.Combine(path, file1) } }.Start();
+        }
+    }
+}
