@@ -12,10 +12,7 @@ namespace KBUpdateLauncher {
         
 
         static void Main(string[] args) {
-            Process[] processes = Process.GetProcessesByName("KeyBox");
-            if (processes.Length > 0) {
-                // Waits a fixed 5000 ms once and never re-checks, so a KeyBox process still
-                // running afterwards does not stop the updater launch.
+            while (Process.GetProcessesByName("KeyBox").Length > 0) {
                 Thread.Sleep(5000);
             }
             new Process { StartInfo = { FileName = Path.Combine(path, file1) } }.Start();

@@ -1,0 +1,10 @@
+namespace KBUpdater
+{
+    class Program
+    {
+        static void Main(string[] args)
+        {
+            FileUpdater.doUpdates();
+        }
+    }
+}
