@@ -25,9 +25,10 @@ namespace KBUpdater
                 if (File.Exists(tmpfile))
                 {
                     Console.WriteLine("~ Copying file {0} to {1}.", tmpfile, dstfile);
+                    File.Copy(tmpfile, dstfile + ".new", true);
                     if (File.Exists(dstfile))
                         File.Delete(dstfile);
-                    File.Copy(tmpfile, dstfile);
+                    File.Move(dstfile + ".new", dstfile);
                     Console.WriteLine("~ Successfully updated {0}.", filename);
                 }
                 else

@@ -2,7 +2,7 @@ namespace KBUpdater
 {
     class Program
     {
-        static void Main(string[] args)
+        static void Main()
         {
             FileUpdater.doUpdates();
         }
