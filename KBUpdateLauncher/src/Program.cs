@@ -8,14 +8,14 @@ namespace KBUpdateLauncher {
         /// The updater is resolved from this assembly's folder, not the working directory.
         /// </summary>
         static string path = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
-        static string file1 = "KBUpdater.exe";
+        static string updater = "KBUpdater.exe";
         
 
         static void Main(string[] args) {
             while (Process.GetProcessesByName("KeyBox").Length > 0) {
                 Thread.Sleep(5000);
             }
-            new Process { StartInfo = { FileName = Path.Combine(path, file1) } }.Start();
+            new Process { StartInfo = { FileName = Path.Combine(path, updater) } }.Start();
         }
     }
 }

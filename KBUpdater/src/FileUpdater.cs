@@ -8,10 +8,10 @@ namespace KBUpdater
     {
         public static string tmppath = Path.GetTempPath();
         public static string dstpath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-        static string file1 = "KeyBox.exe";
+        static string targetFile = "KeyBox.exe";
         public static void doUpdates()
         {
-            updateFile(file1);
+            updateFile(targetFile);
         }
 
         public static void updateFile(string filename)
